@@ -1,0 +1,11 @@
+namespace Google
+{
+	internal interface FutureAPIImpl<T>
+	{
+		bool Pending { get; }
+
+		GoogleSignInStatusCode Status { get; }
+
+		T Result { get; }
+	}
+}
