@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BackController : MonoBehaviour
+{
+    public static bool isPurchased;
+}
