@@ -27,6 +27,10 @@ public class Stage
     {
         server ??= GameServer.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER", server);
+        Type type = typeof(BackController).Assembly.GetTypes().FirstOrDefault(t => t.Name == scriptName && t.IsSubclassOf(typeof(MonoBehaviour)))
+            ?? throw new ArgumentException("no script named " + scriptName);
+        if (method != null && type.GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes) == null)
+            throw new ArgumentException(scriptName + " has no public method " + method);
         foreach (var pref in prefs ?? new Dictionary<string, string>())
         {
             if (pref.Key == "Product_ID")
@@ -36,9 +40,9 @@ public class Stage
             else
                 PlayerPrefs.SetString(pref.Key, pref.Value);
         }
-        Type type = typeof(BackController).Assembly.GetTypes().FirstOrDefault(t => t.Name == scriptName && t.IsSubclassOf(typeof(MonoBehaviour)))
-            ?? throw new ArgumentException("no script named " + scriptName);
 
+        // A new scene: the previous scene's objects are gone, the EasyMobile runtime object, created once, stays.
+        GameObject.live.RemoveAll(o => o.name != "EasyMobile");
         // The EasyMobile runtime object that the app's first scene creates and every later scene keeps.
         if (NotificationManager.Instance == null && type != typeof(NotificationManager))
             Call(new GameObject("EasyMobile").AddComponent<NotificationManager>(), "Awake", "OnEnable", "Start");
@@ -68,8 +72,6 @@ public class Stage
         Call(stage.script, "Awake", "OnEnable", "Start");
         if (method != null)
         {
-            if (type.GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes) == null)
-                throw new ArgumentException(scriptName + " has no public method " + method);
             EventSystem.current.currentSelectedGameObject = new GameObject(method);
             Call(stage.script, method);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -13,6 +14,15 @@ public abstract class Scene
         string path = Path.Combine(Path.GetTempPath(), "quiz-tests", Guid.NewGuid().ToString());
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
         BackController.isPurchased = false;
+    }
+
+    // What a signed-in player's phone holds: the login's private key.
+    protected static Dictionary<string, string> SignedIn(params string[] prefs)
+    {
+        var all = new Dictionary<string, string> { ["PrivateKey"] = GameServer.PrivateKey("test-player"), ["LoginCompleted"] = "yes" };
+        foreach (string pref in prefs)
+            all[pref.Split('=')[0]] = pref.Split('=')[1];
+        return all;
     }
 
     // Runs the stage and gives what it printed.
