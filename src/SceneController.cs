@@ -135,7 +135,7 @@ public class SceneController : MonoBehaviour
 		else{
 			PlayerPrefs.SetString("TabID", "1");
 		}
-		StartCoroutine(LoginUser(result.PhotoUrl, result.DisplayName, string.Empty, result.Id, result.PhotoUrl));
+		StartCoroutine(LoginUser(result.Email, result.DisplayName, string.Empty, result.Id, result.PhotoUrl));
 	}
 
 	private void GoogleErrorCallback(string errorMsg)

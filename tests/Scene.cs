@@ -13,6 +13,8 @@ public abstract class Scene
     {
         string path = Path.Combine(Path.GetTempPath(), "quiz-tests", Guid.NewGuid().ToString());
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
+        Environment.SetEnvironmentVariable("GOOGLE_ACCOUNT", null);
+        Environment.SetEnvironmentVariable("FIREBASE_INVITE", null);
         BackController.isPurchased = false;
     }
 
