@@ -149,6 +149,11 @@ public class OpenIABTest : MonoBehaviour
 	private void purchaseSucceededEvent(Purchase purchase) {
 		Debug.Log("purchaseSucceededEvent: " + purchase);
 		_label = "PURCHASED:" + purchase.ToString();
+		if (purchase.Sku.StartsWith("booster_"))
+		{
+			PlayerPrefs.SetString("Product_ID", purchase.Sku);
+			BackController.isPurchased = true;
+		}
 		
 
 
