@@ -5,8 +5,9 @@ public class DetailsTests : Scene
     [Fact]
     public void DetailsShowTheTournamentAndItsLeaderboard()
     {
-        string screen = Stage.Run("TournamentDetailCotroller", prefs: SignedIn("TID=t1", "TopScore=120")).Report();
+        string screen = Stage.Run("TournamentDetailCotroller", prefs: SignedIn("TID=t1", "TopScore=120", "NotificationLeaderboard=true")).Report();
 
+        Assert.Contains("leaderboardDialog: shown", screen);
         Assert.Contains("displayImage: sprite 64x64", screen);
         Assert.Contains("title: \"General Knowledge Cup\"", screen);
         Assert.Contains("price: \"$500\"", screen);

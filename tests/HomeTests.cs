@@ -6,8 +6,9 @@ public class HomeTests : Scene
     [Fact]
     public void AllTabFillsAtMostFourBarsFromTheServer()
     {
-        string screen = Stage.Run("TournamentAPIController", prefs: SignedIn()).Report();
+        string screen = Stage.Run("TournamentAPIController", prefs: SignedIn("NotificationRateus=true")).Report();
 
+        Assert.Contains("rateUs: shown", screen);
         Assert.Contains("allBar[0]: shown, named t1", screen);
         Assert.Contains("allProductImage[0]: sprite 64x64", screen);
         Assert.Contains("allTitle[0]: \"General Knowledge Cup\"", screen);
