@@ -65,7 +65,7 @@ public class Stage
             }
         }
         foreach (string label in open ?? Enumerable.Empty<string>())
-            stage.objects.First(o => o.label == label).obj.SetActive(true);
+            (stage.objects.Find(o => o.label == label).obj ?? throw new ArgumentException("no object named " + label)).SetActive(true);
 
         SceneManager.requested = null;
         var frame = System.Diagnostics.Stopwatch.StartNew();
