@@ -101,12 +101,14 @@ public class Stage
         }
     }
 
-    // A scene GameObject is hidden until a script shows it, holds a Text, an Image and a Button, and has one child.
-    static GameObject Make(Type type, string label)
+    // The object for a field. A scene GameObject is hidden until a script shows it, holds a Text, an Image and a
+    // Button, and has one child; a Text, Image or Button field gets that component on an object of its own.
+    object Add(Type type, string label)
     {
         var obj = new GameObject(label);
+        objects.Add((label, obj, type == typeof(GameObject)));
         if (type != typeof(GameObject))
-            return obj;
+            return obj.AddComponent(type);
         obj.SetActive(false);
         obj.AddComponent<Text>();
         obj.AddComponent<Image>();
@@ -115,13 +117,6 @@ public class Stage
         child.SetActive(false);
         child.transform.SetParent(obj.transform);
         return obj;
-    }
-
-    object Add(Type type, string label)
-    {
-        var obj = Make(type, label);
-        objects.Add((label, obj, type == typeof(GameObject)));
-        return type == typeof(GameObject) ? obj : obj.AddComponent(type);
     }
 
     public string scene => SceneManager.requested;

@@ -13,13 +13,8 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject gameObject)
-                GameObject.live.Remove(gameObject);
-            else if (obj is Component component)
-                component.gameObject.components.Remove(component);
-        }
+        // The scripts destroy components only.
+        public static void Destroy(Object obj) => ((Component)obj).gameObject.components.Remove((Component)obj);
     }
 
     public class GameObject : Object
