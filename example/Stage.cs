@@ -25,8 +25,9 @@ public class Stage
     public static Stage Run(string scriptName, string method = null, IDictionary<string, string> prefs = null,
         IEnumerable<string> open = null, Dictionary<string, object> tap = null)
     {
-        server ??= GameServer.Start();
-        Environment.SetEnvironmentVariable("GAME_SERVER", server);
+        // A GAME_SERVER set already is kept: an address where nothing answers stands for a phone without network.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")))
+            Environment.SetEnvironmentVariable("GAME_SERVER", server ??= GameServer.Start());
         Type type = typeof(BackController).Assembly.GetTypes().FirstOrDefault(t => t.Name == scriptName && t.IsSubclassOf(typeof(MonoBehaviour)))
             ?? throw new ArgumentException("no script named " + scriptName);
         if (method != null && type.GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes) == null)

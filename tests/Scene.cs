@@ -27,6 +27,21 @@ public abstract class Scene
         return all;
     }
 
+    // Runs the stage on a phone without network: nothing answers at the game server's address.
+    protected static Stage Offline(Func<Stage> run)
+    {
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+        try
+        {
+            return run();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", server);
+        }
+    }
+
     // Runs the stage and gives what it printed.
     protected static string Printed(Action run)
     {

@@ -35,9 +35,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Data.strings.ContainsKey(key) || Data.ints.ContainsKey(key);
 
-        public static string GetString(string key) => Data.strings.TryGetValue(key, out string value) ? value : string.Empty;
+        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string value) ? value : defaultValue;
 
-        public static int GetInt(string key) => Data.ints.TryGetValue(key, out int value) ? value : 0;
+        public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int value) ? value : defaultValue;
 
         public static void SetString(string key, string value)
         {

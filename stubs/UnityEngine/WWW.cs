@@ -39,12 +39,22 @@ namespace UnityEngine
             using var response = form == null
                 ? await client.GetAsync(target)
                 : await client.PostAsync(target, new FormUrlEncodedContent(form.fields));
-            return await response.Content.ReadAsByteArrayAsync();
+            return await response.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync();
         }
 
-        string error;
+        string failure;
 
-        // Waits for the answer; a request that failed is logged once and reads as empty, as WWW.error tells in Unity.
+        // Why the request failed (no answer, or an HTTP error status), else null.
+        public string error
+        {
+            get
+            {
+                Wait();
+                return failure;
+            }
+        }
+
+        // Waits for the answer; a request that failed is logged once and reads as empty.
         internal void Wait()
         {
             try
@@ -53,8 +63,8 @@ namespace UnityEngine
             }
             catch (AggregateException e)
             {
-                if (error == null)
-                    Debug.LogError("WWW " + url + ": " + (error = e.InnerException.Message));
+                if (failure == null)
+                    Debug.LogError("WWW " + url + ": " + (failure = e.InnerException.Message));
             }
         }
 
