@@ -84,6 +84,13 @@ public class SceneController : MonoBehaviour
 
 	}
 
+	void OnDestroy()
+	{
+		FirebaseInvites.InviteReceived -= OnInviteReceived;
+		FirebaseInvites.InviteNotReceived -= OnInviteNotReceived;
+		FirebaseInvites.ErrorReceived -= OnErrorReceived;
+	}
+
 	void OnInviteReceived(object sender, InviteReceivedEventArgs e) {
 		if (e.InvitationId != string.Empty) {
 			Debug.Log("Invite received: Invitation ID: " + e.InvitationId);
@@ -126,7 +133,6 @@ public class SceneController : MonoBehaviour
 
 	private void GoogleSuccessCallback(AndroidGoogleSignInAccount result)
 	{
-		PlayerPrefs.SetString("LoginCompleted", "yes");
 		token = "";
 		if (!PlayerPrefs.HasKey("TabID"))
 		{
@@ -194,6 +200,11 @@ public class SceneController : MonoBehaviour
 		
 		WWW loginWWW = new WWW(loginAPI, signupForm);
 		yield return loginWWW;
+		if (!string.IsNullOrEmpty(loginWWW.error))
+		{
+			_errorMsg = "Login Failed";
+			yield break;
+		}
 
 		JsonData jsonObject = JsonMapper.ToObject(loginWWW.text);
 		token = jsonObject["token"].ToString();
@@ -247,6 +258,7 @@ public class SceneController : MonoBehaviour
 		{
 			PlayerPrefs.SetString("PrivateKey", privateKey);
 		}
+		PlayerPrefs.SetString("LoginCompleted", "yes");
 
 
 		SceneManager.LoadScene("HomeScreen");

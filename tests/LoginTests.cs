@@ -34,4 +34,16 @@ public class LoginTests : Scene
         Assert.Null(stage.scene);
         Assert.False(PlayerPrefs.HasKey("LoginCompleted"));
     }
+
+    [Fact]
+    public void AFailedLoginRequestShowsTheErrorAndLeavesThePlayerSignedOut()
+    {
+        Environment.SetEnvironmentVariable("GOOGLE_ACCOUNT", "g-2002,Bea Ray,bea@example.com,http://photos.invalid/bea.png");
+        Stage stage = null;
+        string printed = Printed(() => stage = Offline(() => Stage.Run("SceneController", "Login")));
+
+        Assert.Contains("GUI.Label: Login Failed", printed);
+        Assert.Null(stage.scene);
+        Assert.NotEqual("yes", PlayerPrefs.GetString("LoginCompleted"));
+    }
 }
