@@ -44,7 +44,7 @@ public class QuizController : MonoBehaviour
 
         TimeSpan t = TimeSpan.FromSeconds(double.Parse(time));
         string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
-                        t.Hours,
+                        (int)t.TotalHours,
                         t.Minutes,
                         t.Seconds);
 
@@ -68,7 +68,7 @@ public class QuizController : MonoBehaviour
             timer = timer - (float)1.0 * (Time.deltaTime);
             TimeSpan t = TimeSpan.FromSeconds(timer);
             string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
-                        t.Hours,
+                        (int)t.TotalHours,
                         t.Minutes,
                         t.Seconds);
             Debug.Log("Time Left IS: " + answer);

@@ -131,6 +131,11 @@ public class TournamentAPIController : MonoBehaviour
 
         WWW tournamentAPIWWW = new WWW(tournamentAPI,tournamentForm);
         yield return tournamentAPIWWW;
+        if(!string.IsNullOrEmpty(tournamentAPIWWW.error))
+        {
+            loading.SetActive(false);
+            yield break;
+        }
 
         Debug.Log(tournamentAPIWWW.text);  
         JsonData tournamentData = JsonMapper.ToObject(tournamentAPIWWW.text);
@@ -156,7 +161,7 @@ public class TournamentAPIController : MonoBehaviour
             PlayerPrefs.SetInt("EntryFees",Int32.Parse((tournamentData["tournaments"][i]["entry_fees"]).ToString()));
             TimeSpan time = TimeSpan.FromSeconds(Double.Parse((tournamentData["tournaments"][i]["time_left"]).ToString()));
             timeLeftList.Add(""+time);
-            string timeLeft = string.Format("{0:D2}h:{1:D2}m", time.Hours,time.Minutes);
+            string timeLeft = string.Format("{0:D2}h:{1:D2}m", (int)time.TotalHours,time.Minutes);
             allTime[i].GetComponent<Text>().text = "Time Left: "+timeLeft;
             allScore[i].GetComponent<Text>().text = (tournamentData["tournaments"][i]["title"]).ToString();
             if(!PlayerPrefs.HasKey("TopScore"))
@@ -178,6 +183,8 @@ public class TournamentAPIController : MonoBehaviour
                 allScore[i].GetComponent<Text>().text = "Top Score: "+(tournamentData["tournaments"][i]["top_score"]).ToString();
                 PlayerPrefs.SetString("TopScore",((tournamentData["tournaments"][i]["top_score"]).ToString()));
             }
+            PlayerPrefs.SetString("TopScore"+allBar[i].name,PlayerPrefs.GetString("TopScore"));
+            PlayerPrefs.SetInt("EntryFees"+allBar[i].name,PlayerPrefs.GetInt("EntryFees"));
             
     }
 
@@ -218,6 +225,11 @@ public class TournamentAPIController : MonoBehaviour
 
         WWW tournamentAPIWWW = new WWW(tournamentAPI,tournamentForm);
         yield return tournamentAPIWWW;
+        if(!string.IsNullOrEmpty(tournamentAPIWWW.error))
+        {
+            loading.SetActive(false);
+            yield break;
+        }
 
         Debug.Log(tournamentAPIWWW.text);  
         JsonData tournamentData = JsonMapper.ToObject(tournamentAPIWWW.text);
@@ -243,7 +255,7 @@ public class TournamentAPIController : MonoBehaviour
             PlayerPrefs.SetInt("EntryFees",Int32.Parse((tournamentData["tournaments"][i]["entry_fees"]).ToString()));
             TimeSpan time = TimeSpan.FromSeconds(Double.Parse((tournamentData["tournaments"][i]["time_left"]).ToString()));
             timeLeftList.Add(""+time);
-            string timeLeft = string.Format("{0:D2}h:{1:D2}m", time.Hours,time.Minutes);
+            string timeLeft = string.Format("{0:D2}h:{1:D2}m", (int)time.TotalHours,time.Minutes);
             playingTime[i].GetComponent<Text>().text = "Time Left: "+timeLeft;
             playingScore[i].GetComponent<Text>().text = (tournamentData["tournaments"][i]["title"]).ToString();
 
@@ -267,6 +279,8 @@ public class TournamentAPIController : MonoBehaviour
                 playingScore[i].GetComponent<Text>().text = "Top Score: "+(tournamentData["tournaments"][i]["top_score"]).ToString();
                 PlayerPrefs.SetString("TopScore",((tournamentData["tournaments"][i]["top_score"]).ToString()));
             }
+            PlayerPrefs.SetString("TopScore"+playingBar[i].name,PlayerPrefs.GetString("TopScore"));
+            PlayerPrefs.SetInt("EntryFees"+playingBar[i].name,PlayerPrefs.GetInt("EntryFees"));
             
     }
 
@@ -328,6 +342,7 @@ public class TournamentAPIController : MonoBehaviour
         {
             Debug.Log("Tournament Log: "+e.Message);
             notActive.transform.GetChild(0).gameObject.SetActive(true);
+            yield break;
         }
 
         if(!PlayerPrefs.HasKey("GameoverImage"))
@@ -344,7 +359,7 @@ public class TournamentAPIController : MonoBehaviour
         PlayerPrefs.SetString("TPrice",(tournamentData["tournament"][5]).ToString());
         
                 TimeSpan time = TimeSpan.FromSeconds(Double.Parse((tournamentData["tournament"][7]).ToString()));
-                string timeLeft = string.Format("{0:D2}h:{1:D2}m", time.Hours,time.Minutes);
+                string timeLeft = string.Format("{0:D2}h:{1:D2}m", (int)time.TotalHours,time.Minutes);
                 PlayerPrefs.SetString("TTimeLeft",timeLeft);
 
         PlayerPrefs.SetString("TTopScore",PlayerPrefs.GetString("TopScore"));

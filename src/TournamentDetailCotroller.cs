@@ -136,6 +136,8 @@ public class TournamentDetailCotroller : MonoBehaviour
 	IEnumerator TournamentDetialAPIMethod(string tid)
 	{
 		loading.SetActive(true);
+		PlayerPrefs.SetString("TopScore", PlayerPrefs.GetString("TopScore" + tid, PlayerPrefs.GetString("TopScore")));
+		PlayerPrefs.SetInt("EntryFees", PlayerPrefs.GetInt("EntryFees" + tid, PlayerPrefs.GetInt("EntryFees")));
 		string privateKey = PlayerPrefs.GetString("PrivateKey").Substring(0, 32);
 		privateKey = privateKey.Replace(" ", string.Empty);
 
@@ -161,6 +163,11 @@ public class TournamentDetailCotroller : MonoBehaviour
 
 		WWW tournamentAPIWWW = new WWW(tournamentAPI, tournamentForm);
 		yield return tournamentAPIWWW;
+		if (!string.IsNullOrEmpty(tournamentAPIWWW.error))
+		{
+			loading.SetActive(false);
+			yield break;
+		}
 		Debug.Log(tournamentAPIWWW.text);
 		LitJson.JsonData myData = LitJson.JsonMapper.ToObject(tournamentAPIWWW.text);
 		WWW imageURL = null;
@@ -172,6 +179,7 @@ public class TournamentDetailCotroller : MonoBehaviour
 		catch (Exception e)
 		{
 			loading.SetActive(false);
+			yield break;
 		}
 		playButton.GetComponent<Text>().text = "Play(" + PlayerPrefs.GetInt("EntryFees") + " Coins)";
 		yield return imageURL;
@@ -198,7 +206,7 @@ public class TournamentDetailCotroller : MonoBehaviour
 		TimeSpan t = TimeSpan.FromSeconds(double.Parse(myData["tournament"][7].ToString()));
 
 		string answer = string.Format("{0:D2}h:{1:D2}m",
-					t.Hours,
+					(int)t.TotalHours,
 					t.Minutes);
 
 		PlayerPrefs.SetString("TTimeLeft", answer);

@@ -21,6 +21,16 @@ public class DetailsTests : Scene
     }
 
     [Fact]
+    public void DetailsShowTheTopScoreAndEntryFeeOfTheTournamentOpenedNotOfTheLastListed()
+    {
+        Stage.Run("TournamentAPIController", prefs: SignedIn());
+        string screen = Stage.Run("TournamentDetailCotroller", prefs: SignedIn("TID=t2")).Report();
+
+        Assert.Contains("topScore: \"Top Score: 80\"", screen);
+        Assert.Contains("playButton: \"Play(5 Coins)\"", screen);
+    }
+
+    [Fact]
     public void LeaderboardOpensAndCloses()
     {
         Assert.Contains("leaderboardDialog: shown", Stage.Run("TournamentDetailCotroller", "Leaderboard", SignedIn("TID=t1")).Report());

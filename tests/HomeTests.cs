@@ -14,6 +14,7 @@ public class HomeTests : Scene
         Assert.Contains("allTitle[0]: \"General Knowledge Cup\"", screen);
         Assert.Contains("allPrice[1]: \"$300\"", screen);
         Assert.Contains("allTime[0]: \"Time Left: 0", screen);
+        Assert.Contains("allTime[3]: \"Time Left: 30h:", screen);
         Assert.Contains("allScore[0]: \"Top Score: 120\"", screen);
         // Six tournaments are active; the home screen shows four.
         Assert.Contains("allBar[3]: shown", screen);
@@ -51,6 +52,13 @@ public class HomeTests : Scene
         Assert.Equal("Science Sprint", PlayerPrefs.GetString("TTitle"));
         Assert.Equal("$300", PlayerPrefs.GetString("TPrice"));
         Assert.Equal("2", PlayerPrefs.GetString("TBoardCount"));
+    }
+
+    [Fact]
+    public void WithoutNetworkTheLoadingOverlayIsHidden()
+    {
+        Assert.DoesNotContain("loading", Offline(() => Stage.Run("TournamentAPIController", prefs: SignedIn())).Report());
+        Assert.DoesNotContain("loading", Offline(() => Stage.Run("TournamentAPIController", "ShowAPI2", SignedIn())).Report());
     }
 
     [Fact]
