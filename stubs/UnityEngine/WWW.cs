@@ -39,12 +39,12 @@ namespace UnityEngine
             using var response = form == null
                 ? await client.GetAsync(target)
                 : await client.PostAsync(target, new FormUrlEncodedContent(form.fields));
-            return await response.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync();
+            return await response.Content.ReadAsByteArrayAsync();
         }
 
         string failure;
 
-        // Why the request failed (no answer, or an HTTP error status), else null.
+        // Why the request got no answer, else null.
         public string error
         {
             get
