@@ -40,9 +40,9 @@ public class StoreController : MonoBehaviour
 
     IEnumerator StoreData()
     {
-        string loginAPI = "http://203.0.113.10:80/v1/inappdata";
+        string storeAPI = "http://203.0.113.10:80/v1/inappdata";
         
-        WWWForm loginForm = new WWWForm();
+        WWWForm storeForm = new WWWForm();
         string final_key = PlayerPrefs.GetString("PrivateKey").Substring(0,32);
         final_key = final_key.Replace(" ",string.Empty);
         string message = final_key+":post";
@@ -61,13 +61,13 @@ public class StoreController : MonoBehaviour
 
 
         string signature = Convert.ToBase64String(resultArray, 0, resultArray.Length);
-        loginForm.AddField("sig", signature);
+        storeForm.AddField("sig", signature);
 
-        WWW loginWWW = new WWW(loginAPI,loginForm);
-        yield return loginWWW;
+        WWW storeWWW = new WWW(storeAPI,storeForm);
+        yield return storeWWW;
 
 
-            JsonData storeData = JsonMapper.ToObject(loginWWW.text);
+            JsonData storeData = JsonMapper.ToObject(storeWWW.text);
 
             for(int i=0;i<storeData["coins"].Count;i++)
             {
@@ -89,6 +89,6 @@ public class StoreController : MonoBehaviour
 
             
 
-            Debug.Log(loginWWW.text);
+            Debug.Log(storeWWW.text);
     }
 }
