@@ -27,8 +27,6 @@ public class QuizController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        string productID = PlayerPrefs.GetString("Product_ID");
-
         if (BackController.isPurchased)
         {
             boosterButton.GetComponent<Button>().enabled = false;
@@ -65,7 +63,7 @@ public class QuizController : MonoBehaviour
         }
         else
         {
-            timer = timer - (float)1.0 * (Time.deltaTime);
+            timer = timer - Time.deltaTime;
             TimeSpan t = TimeSpan.FromSeconds(timer);
             string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
                         (int)t.TotalHours,
@@ -81,8 +79,7 @@ public class QuizController : MonoBehaviour
 IEnumerator GameOver()
     {
         loading.SetActive(true);
-        WWW imageURL = null;
-        imageURL = new WWW(PlayerPrefs.GetString("GameoverImage"));
+        WWW imageURL = new WWW(PlayerPrefs.GetString("GameoverImage"));
 
         yield return imageURL;
         Sprite sprite = Sprite.Create(imageURL.texture, new Rect(0, 0, imageURL.texture.width, imageURL.texture.height), Vector2.zero);
@@ -123,10 +120,9 @@ IEnumerator GameOver()
 
         privateKey = privateKey.Replace(" ", string.Empty);
         string message = privateKey + ":post" + productID + gameID;
-        string toEncrypt = message;
         byte[] keyArray = Encoding.UTF8.GetBytes("YOUR_32_BYTE_AES_KEY_PLACEHOLDER");
 
-        byte[] toEncryptArray = Encoding.UTF8.GetBytes(toEncrypt);
+        byte[] toEncryptArray = Encoding.UTF8.GetBytes(message);
 
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;

@@ -190,7 +190,7 @@ public class SceneController : MonoBehaviour
 		try
 		{
 			OSPermissionSubscriptionState status = OneSignal.GetPermissionSubscriptionState();
-			signupForm.AddField("onesignal_id", (string)status.subscriptionStatus.userId);
+			signupForm.AddField("onesignal_id", status.subscriptionStatus.userId);
 		}
 		catch (Exception)
 		{

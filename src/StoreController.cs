@@ -46,10 +46,9 @@ public class StoreController : MonoBehaviour
         string final_key = PlayerPrefs.GetString("PrivateKey").Substring(0,32);
         final_key = final_key.Replace(" ",string.Empty);
         string message = final_key+":post";
-        string toEncrypt = message;
 
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_CHAR_SECRET_KEY!");
-        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
+        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(message);
 
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;

@@ -106,10 +106,9 @@ public class TournamentAPIController : MonoBehaviour
         string final_key = PlayerPrefs.GetString("PrivateKey").Substring(0,32);
         final_key = final_key.Replace(" ",string.Empty);
         string message = final_key+":post21";
-        string toEncrypt = message;
 
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_CHAR_SECRET_KEY!");
-        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
+        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(message);
 
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;
@@ -200,10 +199,9 @@ public class TournamentAPIController : MonoBehaviour
         string final_key = PlayerPrefs.GetString("PrivateKey").Substring(0,32);
         final_key = final_key.Replace(" ",string.Empty);
         string message = final_key+":post11";
-        string toEncrypt = message;
 
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_CHAR_SECRET_KEY!");
-        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
+        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(message);
 
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;
@@ -302,10 +300,9 @@ public class TournamentAPIController : MonoBehaviour
         string final_key = PlayerPrefs.GetString("PrivateKey").Substring(0,32);
         final_key = final_key.Replace(" ",string.Empty);
         string message = final_key+":post"+tid;
-        string toEncrypt = message;
 
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_CHAR_SECRET_KEY!");
-        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
+        byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(message);
 
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;

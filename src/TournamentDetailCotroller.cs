@@ -73,7 +73,7 @@ public class TournamentDetailCotroller : MonoBehaviour
 
 		}
 		yield return imageURL;
-		Sprite sprite = Sprite.Create(imageURL.texture, new Rect(0, 0, imageURL.texture.width, imageURL.texture.height), new Vector2(0f, 0f));
+		Sprite sprite = Sprite.Create(imageURL.texture, new Rect(0, 0, imageURL.texture.width, imageURL.texture.height), Vector2.zero);
 		displayImage.GetComponent<Image>().sprite = sprite;
 
 		title.GetComponent<Text>().text = PlayerPrefs.GetString("TTitle");
@@ -142,9 +142,8 @@ public class TournamentDetailCotroller : MonoBehaviour
 		privateKey = privateKey.Replace(" ", string.Empty);
 
 		string message = privateKey + ":post" + tid;
-		string toEncrypt = message;
 		byte[] keyArray = UTF8Encoding.UTF8.GetBytes("YOUR_32_CHARACTER_SIGNING_KEY___");
-		byte[] toEncryptArray = UTF8Encoding.UTF8.GetBytes(toEncrypt);
+		byte[] toEncryptArray = UTF8Encoding.UTF8.GetBytes(message);
 		RijndaelManaged rDel = new RijndaelManaged();
 		rDel.Key = keyArray;
 		rDel.Mode = CipherMode.ECB;
@@ -183,7 +182,7 @@ public class TournamentDetailCotroller : MonoBehaviour
 		}
 		playButton.GetComponent<Text>().text = "Play(" + PlayerPrefs.GetInt("EntryFees") + " Coins)";
 		yield return imageURL;
-		Sprite sprite = Sprite.Create(imageURL.texture, new Rect(0, 0, imageURL.texture.width, imageURL.texture.height), new Vector2(0f, 0f));
+		Sprite sprite = Sprite.Create(imageURL.texture, new Rect(0, 0, imageURL.texture.width, imageURL.texture.height), Vector2.zero);
 		displayImage.GetComponent<Image>().sprite = sprite;
 
 
