@@ -41,13 +41,13 @@ public class QuizController : MonoBehaviour
         Debug.Log("Time Left IS First: " + time);
 
         TimeSpan t = TimeSpan.FromSeconds(double.Parse(time));
-        string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
+        string formattedTimeLeft = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
                         (int)t.TotalHours,
                         t.Minutes,
                         t.Seconds);
 
         timer = float.Parse(time);
-        Debug.Log("Time Left IS Second : " + answer);
+        Debug.Log("Time Left IS Second : " + formattedTimeLeft);
         StartCoroutine(GameOver());
 
 
@@ -65,12 +65,12 @@ public class QuizController : MonoBehaviour
         {
             timer = timer - Time.deltaTime;
             TimeSpan t = TimeSpan.FromSeconds(timer);
-            string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
+            string formattedTimeLeft = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
                         (int)t.TotalHours,
                         t.Minutes,
                         t.Seconds);
-            Debug.Log("Time Left IS: " + answer);
-            timeLeft.text = answer;
+            Debug.Log("Time Left IS: " + formattedTimeLeft);
+            timeLeft.text = formattedTimeLeft;
         }
     }
 

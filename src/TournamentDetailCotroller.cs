@@ -168,11 +168,11 @@ public class TournamentDetailCotroller : MonoBehaviour
 			yield break;
 		}
 		Debug.Log(tournamentAPIWWW.text);
-		LitJson.JsonData myData = LitJson.JsonMapper.ToObject(tournamentAPIWWW.text);
+		LitJson.JsonData tournamentData = LitJson.JsonMapper.ToObject(tournamentAPIWWW.text);
 		WWW imageURL = null;
 		try
 		{
-			imageURL = new WWW(myData["tournament"][6].ToString());
+			imageURL = new WWW(tournamentData["tournament"][6].ToString());
 
 		}
 		catch (Exception e)
@@ -188,41 +188,41 @@ public class TournamentDetailCotroller : MonoBehaviour
 
 
 
-		title.GetComponent<Text>().text = myData["tournament"][1].ToString();
-		price.GetComponent<Text>().text = "" + myData["tournament"][5].ToString();
+		title.GetComponent<Text>().text = tournamentData["tournament"][1].ToString();
+		price.GetComponent<Text>().text = "" + tournamentData["tournament"][5].ToString();
 
 		if (!PlayerPrefs.HasKey("GameoverImage"))
 		{
-			PlayerPrefs.SetString("GameoverImage", myData["tournament"][6].ToString());
+			PlayerPrefs.SetString("GameoverImage", tournamentData["tournament"][6].ToString());
 		}
 		else
 		{
-			PlayerPrefs.SetString("GameoverImage", myData["tournament"][6].ToString());
+			PlayerPrefs.SetString("GameoverImage", tournamentData["tournament"][6].ToString());
 
 		}
-		PlayerPrefs.SetString("TTitle", myData["tournament"][1].ToString());
-		PlayerPrefs.SetString("TPrice", myData["tournament"][5].ToString());
-		TimeSpan t = TimeSpan.FromSeconds(double.Parse(myData["tournament"][7].ToString()));
+		PlayerPrefs.SetString("TTitle", tournamentData["tournament"][1].ToString());
+		PlayerPrefs.SetString("TPrice", tournamentData["tournament"][5].ToString());
+		TimeSpan t = TimeSpan.FromSeconds(double.Parse(tournamentData["tournament"][7].ToString()));
 
-		string answer = string.Format("{0:D2}h:{1:D2}m",
+		string formattedTimeLeft = string.Format("{0:D2}h:{1:D2}m",
 					(int)t.TotalHours,
 					t.Minutes);
 
-		PlayerPrefs.SetString("TTimeLeft", answer);
+		PlayerPrefs.SetString("TTimeLeft", formattedTimeLeft);
 		PlayerPrefs.SetString("TTopScore", PlayerPrefs.GetString("TopScore"));
-		timeLeft.GetComponent<Text>().text = "Time Left: " + answer;
+		timeLeft.GetComponent<Text>().text = "Time Left: " + formattedTimeLeft;
 		topScore.GetComponent<Text>().text = "Top Score: " + PlayerPrefs.GetString("TopScore");
-		int countLeaderBoard = myData["leaderboard"].Count;
+		int countLeaderBoard = tournamentData["leaderboard"].Count;
 		try
 		{
-			PlayerPrefs.SetString("TBoardCount", "" + myData["leaderboard"].Count);
-			for (int i = 0; i < myData["leaderboard"].Count; i++)
+			PlayerPrefs.SetString("TBoardCount", "" + tournamentData["leaderboard"].Count);
+			for (int i = 0; i < tournamentData["leaderboard"].Count; i++)
 			{
 				rowData[i].SetActive(true);
 
-				name[i].text = myData["leaderboard"][i][2].ToString();
-				score[i].text = myData["leaderboard"][i][1].ToString();
-				rank[i].text = myData["leaderboard"][i][3].ToString();
+				name[i].text = tournamentData["leaderboard"][i][2].ToString();
+				score[i].text = tournamentData["leaderboard"][i][1].ToString();
+				rank[i].text = tournamentData["leaderboard"][i][3].ToString();
 
 
 			}
